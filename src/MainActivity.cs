@@ -13,7 +13,7 @@ using Java.Interop;
 using Java.Lang;
 using System;
 using System.Collections.Generic;
-using static Android.StrictMode;
+using static Android.OS.StrictMode;
 using static System.Net.WebRequestMethods;
 
 namespace SnappyApp
