@@ -44,7 +44,7 @@ namespace Xamarin.Essentials
 
     public static class SecureStorage
     {
-        static readonly string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SnappyApp");
+        static readonly string Folder = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SnappyApp")).FullName;
 
         public static Task<string> GetAsync(string key)
         {
@@ -53,16 +53,15 @@ namespace Xamarin.Essentials
         }
         public static Task SetAsync(string key, string value)
         {
-            Directory.CreateDirectory(Folder);
             File.WriteAllText(Path.Combine(Folder, key), value);
             return Task.CompletedTask;
         }
         public static void Remove(string key) => File.Delete(Path.Combine(Folder, key));
         public static void RemoveAll()
         {
-            if (Directory.Exists(Folder))
+            foreach (string path in Directory.GetFiles(Folder))
             {
-                Directory.Delete(Folder, true);
+                File.Delete(path);
             }
         }
     }
