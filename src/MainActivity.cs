@@ -44,7 +44,7 @@ namespace SnappyApp
             mWebview = new Android.Webkit.WebView(this);
             mWebview.Settings.JavaScriptEnabled = true;
             mWebview.Settings.DomStorageEnabled = true;
-            mWebview.Settings.BuiltInZoomControls = false; ;
+            mWebview.Settings.BuiltInZoomControls = false;
             mWebview.Settings.DisplayZoomControls = false;
             mWebview.Settings.CacheMode = Android.Webkit.CacheModes.NoCache;
             // Page scripts reach these methods as window.interface. Only members marked with both
